@@ -22,7 +22,7 @@ namespace TBFWToolUpdate.Bizlogic
                 Directory.CreateDirectory(fileDir);
             }
 
-            fileDir = fileDir + "-" + strText.Replace('/', '-');
+            fileDir = fileDir + "\\" + strText.Replace('/', '-');
             if (!File.Exists(fileDir))
             {
                 File.Create(fileDir).Close();

@@ -24,15 +24,18 @@ namespace TBFWToolUpdate.Bizlogic
             mCSP.Mode = System.Security.Cryptography.CipherMode.ECB;
             mCSP.Padding = PaddingMode.PKCS7;
 
-            ICryptoTransform ct = mCSP.CreateDecryptor(mCSP.Key, mCSP.IV);
-            byte[] byt = Convert.FromBase64String(Value);
+            using (ICryptoTransform ct = mCSP.CreateDecryptor(mCSP.Key, mCSP.IV))
+            {
+                byte[] byt = Convert.FromBase64String(Value);
 
-            MemoryStream ms = new MemoryStream();
-            CryptoStream cs = new CryptoStream(ms, ct, CryptoStreamMode.Write);
-            cs.Write(byt, 0, byt.Length);
-            cs.FlushFinalBlock();
-            cs.Close();
-            return Encoding.UTF8.GetString(ms.ToArray()); ;
+                MemoryStream ms = new MemoryStream();
+                using (CryptoStream cs = new CryptoStream(ms, ct, CryptoStreamMode.Write))
+                {
+                    cs.Write(byt, 0, byt.Length);
+                    cs.FlushFinalBlock();
+                }
+                return Encoding.UTF8.GetString(ms.ToArray()); ;
+            }
         }
 
         //加密
@@ -75,8 +78,11 @@ namespace TBFWToolUpdate.Bizlogic
         {
             //・将待转换的字符串转换为byte类型的数组。
             byte[] StrBytes = System.Text.Encoding.UTF8.GetBytes(str);
-            MD5 md5 = MD5.Create();
-            byte[] Result = md5.ComputeHash(StrBytes);
+            byte[] Result;
+            using (MD5 md5 = MD5.Create())
+            {
+                Result = md5.ComputeHash(StrBytes);
+            }
             //・声明一个可变长的字符串
             StringBuilder StringBuilder = new StringBuilder();
             //・将加密后的byte类型数组中的各个元素转换为两位16进制的数字拼接至StringBuilder中

@@ -17,7 +17,7 @@ namespace TBFWToolUpdate.Bizlogic.Tests
             Log2.InsertLog(first);
             Log2.InsertLog(line);
 
-            string file = Path.Combine(Application.StartupPath, "updatelog-" + DateTime.Now.ToShortDateString().Replace('/', '-') + ".txt");
+            string file = Path.Combine(Application.StartupPath, "updatelog", DateTime.Now.ToShortDateString().Replace('/', '-') + ".txt");
             string text = File.ReadAllText(file);
             Assert.Contains(first + "\r\n", text);
             Assert.EndsWith(line + "\r\n", text);
