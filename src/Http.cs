@@ -24,8 +24,7 @@ namespace TBFWToolUpdate.Bizlogic
                 Stream stream = response.GetResponseStream();
                 using (StreamReader sr = new StreamReader(stream, Encoding.UTF8))
                 {
-                    string str = sr.ReadToEnd();
-                    return str;
+                    return sr.ReadToEnd();
                 }
             }
             catch
@@ -41,9 +40,8 @@ namespace TBFWToolUpdate.Bizlogic
         {
             try
             {
-                    string memo = UpConfig.Instance.MainUrl + "/CheckNetWork";
-                    string Exception = "";
-                    return new Serialize().Json2Obj<bool>(Get(memo, out Exception));
+                    string url = UpConfig.Instance.MainUrl + "/CheckNetWork";
+                    return new Serialize().Json2Obj<bool>(Get(url, out _));
             }
             catch (Exception ex)
             {
@@ -64,11 +62,10 @@ namespace TBFWToolUpdate.Bizlogic
             //获取当前版本之后的补丁包
             string ValidateCode = Crypt.Encrypt(Crypt.MD5(UpConfig.Instance.CurrentVersion));
             string Version = Crypt.Encrypt(UpConfig.Instance.CurrentVersion);
-            string memo = UpConfig.Instance.MainUrl + "/GetPackageList?Version={0}&ValidateCode={1}";
+            string url = UpConfig.Instance.MainUrl + "/GetPackageList?Version={0}&ValidateCode={1}";
             
-            memo = string.Format(memo, Version, ValidateCode);
-            string Exception = "";
-            return new Serialize().Json2Obj<List<TBFW_UpdatePackage>>(Get(memo, out Exception));
+            url = string.Format(url, Version, ValidateCode);
+            return new Serialize().Json2Obj<List<TBFW_UpdatePackage>>(Get(url, out _));
 
         }
         /// <summary>
@@ -79,11 +76,10 @@ namespace TBFWToolUpdate.Bizlogic
         public TBFW_UpdatePackage GetUpdate(string RowGuid)
         {
             string ValidateCode = Crypt.Encrypt(Crypt.MD5(RowGuid));
-            string memo = UpConfig.Instance.MainUrl + "/GetPackage?RowGuid={0}&ValidateCode={1}";
-            memo = string.Format(memo, Crypt.Encrypt(RowGuid), ValidateCode);
+            string url = UpConfig.Instance.MainUrl + "/GetPackage?RowGuid={0}&ValidateCode={1}";
+            url = string.Format(url, Crypt.Encrypt(RowGuid), ValidateCode);
 
-            string Exception = "";
-            return new Serialize().Json2Obj<TBFW_UpdatePackage>(Get(memo, out Exception));
+            return new Serialize().Json2Obj<TBFW_UpdatePackage>(Get(url, out _));
 
         }
 
@@ -98,10 +94,9 @@ namespace TBFWToolUpdate.Bizlogic
         public Block DownLoadPackage(string Path, string Offset, string Count)
         {
             string ValidateCode = Crypt.Encrypt(Crypt.MD5(Path + Offset + Count));
-            string memo = UpConfig.Instance.MainUrl + "/DownLoadPackage?Path={0}&Offset={1}&Count={2}&ValidateCode={3}";
-            memo = string.Format(memo, Crypt.Encrypt(Path), Crypt.Encrypt(Offset), Crypt.Encrypt(Count), ValidateCode);
-            string Exception = "";
-            string str= Get(memo, out Exception);
+            string url = UpConfig.Instance.MainUrl + "/DownLoadPackage?Path={0}&Offset={1}&Count={2}&ValidateCode={3}";
+            url = string.Format(url, Crypt.Encrypt(Path), Crypt.Encrypt(Offset), Crypt.Encrypt(Count), ValidateCode);
+            string str= Get(url, out _);
             if (string.IsNullOrEmpty(str))
             {
                 return null;
