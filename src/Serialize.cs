@@ -24,7 +24,7 @@ namespace TBFWToolUpdate.Bizlogic
                 XmlSerializer serializer = new XmlSerializer(typeof(T));
                 System.Xml.XmlTextWriter textWriter = new System.Xml.XmlTextWriter(ms, Encoding.UTF8);
                 serializer.Serialize(textWriter, ToSerialize);
-                xmlString = UTF8ByteArrayToString(((MemoryStream)textWriter.BaseStream).ToArray());
+                xmlString = UTF8ByteArrayToString(ms.ToArray());
                 
             }
             return xmlString;
@@ -61,8 +61,7 @@ namespace TBFWToolUpdate.Bizlogic
         public string UTF8ByteArrayToString(byte[] ArrBytes)
         {
             UTF8Encoding encoding = new UTF8Encoding();
-            string str = encoding.GetString(ArrBytes);
-            return str;
+            return encoding.GetString(ArrBytes);
         }
 
         /// <summary>
@@ -72,9 +71,8 @@ namespace TBFWToolUpdate.Bizlogic
         /// <returns>字节数组</returns>
         public byte[] StringToUTF8ByteArray(string XmlString)
         {
-            UTF8Encoding encoding = new System.Text.UTF8Encoding();
-            byte[] arrBytes = encoding.GetBytes(XmlString);
-            return arrBytes;
+            UTF8Encoding encoding = new UTF8Encoding();
+            return encoding.GetBytes(XmlString);
         }
 
         #endregion xml序列化
