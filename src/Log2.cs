@@ -11,10 +11,8 @@ namespace TBFWToolUpdate.Bizlogic
     {
         public static void InsertLog(string info)
         {
-            string message = "";
-            string strText = string.Empty;
-            message = string.Format("{0}：{1}\r\n", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), info);
-            strText = DateTime.Now.ToShortDateString() + ".txt";
+            string message = string.Format("{0}：{1}\r\n", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), info);
+            string fileName = DateTime.Now.ToShortDateString() + ".txt";
             string fileDir = Application.StartupPath;
             fileDir += "\\updatelog";
             if (!Directory.Exists(fileDir))//文件夹不存在
@@ -22,7 +20,7 @@ namespace TBFWToolUpdate.Bizlogic
                 Directory.CreateDirectory(fileDir);
             }
 
-            fileDir = fileDir + "\\" + strText.Replace('/', '-');
+            fileDir = fileDir + "\\" + fileName.Replace('/', '-');
             if (!File.Exists(fileDir))
             {
                 File.Create(fileDir).Close();
