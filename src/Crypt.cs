@@ -155,7 +155,7 @@ namespace TBFWToolUpdate.Bizlogic
         }
         public static void FormatParams(ref string list)
         {
-            list = Crypt.Decrypt(System.Text.Encoding.UTF8.GetBytes(EncryptKeyString), list.ToString());
+            list = Crypt.Decrypt(System.Text.Encoding.UTF8.GetBytes(EncryptKeyString), list);
         }
         /// <summary>
         /// 解密并检验MD5是否与Key一致

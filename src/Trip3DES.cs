@@ -34,7 +34,7 @@ namespace TBFWToolUpdate.Bizlogic
                     cs.Write(byt, 0, byt.Length);
                     cs.FlushFinalBlock();
                 }
-                return Encoding.UTF8.GetString(ms.ToArray()); ;
+                return Encoding.UTF8.GetString(ms.ToArray());
             }
         }
 
